@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[RequireComponent(typeof(UISprite))]
+public class NGUICharaFaceChange : MonoBehaviour {
+
+
+}
