@@ -118,12 +118,13 @@ public class GameDataMng : MonoBehaviour
         }
 
         readSaveData("iMiddleBossTapValue", ref iMiddleBossTapValue);
-        readSaveData("iLastBossEnduranceValue", ref iLastBossTapValue);
+        readSaveData("iLastBossTapValue", ref iLastBossTapValue);
     }
 
     //--リセットボタンを切り替える--//
     public void changeResetFlg()
     {
+        uisResetBtn = goResetBtn.GetComponent<UISprite>();
         if (!resetFlg)
         {
             uisResetBtn.spriteName = "Button_ZoomCancel";

@@ -40,7 +40,7 @@ public class TalkingFrameManager : MonoBehaviour {
 	public GameButtonManager gbmEDBtn = null;
 	// 共通で使用するアプリケーションボタンのスクリプトの参照
 	[System.NonSerialized]
-	public AppButtonManager APM = null;
+	public GameButtonManager APM = null;
 
 		// ====== 参照設定用 ======
 	private string sTmpFileName = null;
@@ -481,7 +481,7 @@ public class TalkingFrameManager : MonoBehaviour {
 				"Prefabs/ED/EDBtn",
 				goSerifED.transform
 			) as GameObject;
-			APM = goEDBtn.GetComponent<AppButtonManager>();
+			APM = goEDBtn.GetComponent<GameButtonManager>();
 
 			APM.intArgument = iEDNo;
 		}
