@@ -1,0 +1,26 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+	[Fact]
+	public void TitleThenPlayWithBannerBgmAndFeverButtons()
+	{
+		GameRun run = new GameRun(() => { PlayerPrefs.SetInt("iTutorialEndFlg", 1); PlayerPrefs.SetInt("iItem0Break", 1); PlayerPrefs.SetInt("iFeverNum", 2); }).Do("wait 0.5");
+		string title = run.Show();
+		Assert.Contains("Title(Clone)", title);
+		Assert.Contains("Logo(Clone)", title);
+		Assert.Matches("Bg[123]\\(Clone\\)", title);
+		Assert.Matches("BGM[123] playing", title);
+		Assert.Contains("Ads: banner shown", run.Log.ToString());
+		run.Do("tap Item1");
+		Assert.Contains("Item1 can't be tapped", run.Log.ToString());
+
+		string play = run.Do("wait 6").Show();
+		Assert.DoesNotContain("Title(Clone)", play);
+		Assert.Contains("BtnSettingWigdet(Clone)", play);
+		Assert.Contains("FeverBtn(Clone)", play);
+		Assert.Contains("text=\"2\"", play);
+		Assert.True(run.Shell.Tap("Item1"));
+	}
+}
