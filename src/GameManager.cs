@@ -3055,6 +3055,7 @@ public class GameManager : MonoBehaviour
             callMainChara();
         }
         
+        iItemValue = gSEM.iItemEnduranceValueSecond;
         callItems();
 
         whiteAlpha(0.5f, 0f, true);
