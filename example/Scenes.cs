@@ -100,7 +100,7 @@ public static class Scenes
 		gSEM.iMiddleBossEnduranceValueSecond = 80;
 		gSEM.iLastBossEnduranceValueSecond = 120;
 		gSEM.iLastBossTimeSecond = 30;
-		gSEM.fAutoMoveTime = 12f;
+		gSEM.fAutoMoveTime = 20f;
 		gSEM.fSuperFeverTime = 20f;
 		gSEM.fFeverTime = 15f;
 		gSEM.iSuperFeverTimeKeisu = 5;

@@ -1322,6 +1322,7 @@ public class GameManager : MonoBehaviour
         {
             yield break;
         }
+        bGirlTapFlg = true;
         randomTap();
         girlTapSE();
 
@@ -1334,7 +1335,6 @@ public class GameManager : MonoBehaviour
             StopCoroutine("armLeftAnimation");
             StopCoroutine("armRightAnimation");
             fLegChangeTimeAdd = 0f;
-            bGirlTapFlg = true;
             CM.autoAnimationStop();
             CM.AnimeName = "CharaStand@Move";
             CM.playAnimation();
@@ -2919,7 +2919,7 @@ public class GameManager : MonoBehaviour
         string sThisDay = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
         iLineTime = int.Parse(sLineTime);
 
-        if (iLineTime >= int.Parse(sThisDay))
+        if (sLineTime == sThisDay)
         {            
             return false;
         }
@@ -2959,7 +2959,7 @@ public class GameManager : MonoBehaviour
         string sThisDay = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
         iTweetTime = int.Parse(sTweetTime);
 
-        if (iTweetTime >= int.Parse(sThisDay))
+        if (sTweetTime == sThisDay)
         {
             return false;
         }
