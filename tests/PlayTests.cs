@@ -113,6 +113,7 @@ public class PlayTests
 			run.Do("tap Item1");
 		}
 		Assert.Contains("BreakEffect(Clone)", run.Do("wait 0.1").Show());
+		Assert.False(run.Shell.Tap("Item2"));
 		string broken = run.Do("wait 6").Show();
 		Assert.DoesNotContain("Item1(Clone)", broken);
 		Assert.DoesNotContain("Counter1", broken);

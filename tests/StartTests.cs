@@ -16,7 +16,16 @@ public class StartTests
 		run.Do("tap Item1");
 		Assert.Contains("Item1 can't be tapped", run.Log.ToString());
 
-		string play = run.Do("wait 6").Show();
+		// the title voice (no clip: its source is made, and ends within the frame), then the title fades
+		bool voice = false;
+		for (int i = 0; i < 45; i++)
+		{
+			voice |= System.Text.RegularExpressions.Regex.IsMatch(run.Do("wait 0.0334").Show(), "System/Title[12]");
+		}
+		Assert.True(voice);
+		Assert.Matches("Title\\(Clone\\) sprite=title alpha=0\\.[1-9]", run.Do("wait 1.7").Show());
+
+		string play = run.Do("wait 4").Show();
 		Assert.DoesNotContain("Title(Clone)", play);
 		Assert.Contains("BtnSettingWigdet(Clone)", play);
 		Assert.Contains("FeverBtn(Clone)", play);
