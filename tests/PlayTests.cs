@@ -267,5 +267,6 @@ public class PlayTests
 		Assert.DoesNotContain("Omikuji(Clone)", run.Do("wait 2.9").Show());
 		Assert.Matches("Result sprite=omikuji[1-5]", run.Do("wait 0.2").Show());
 		Assert.Contains("Ads: video omikuji finished", run.Log.ToString());
+		Assert.NotEqual("", PlayerPrefs.GetString("sOmikujiTime"));
 	}
 }
