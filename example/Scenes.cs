@@ -47,13 +47,15 @@ public static class Scenes
 		uiRoot.maximumHeight = 1136;
 		// NGUIがシーンに書くUI Rootの縮尺：画面の高さ1136pxがカメラの2ユニット
 		goRoot.transform.localScale = Vector3.one * (2f / uiRoot.maximumHeight);
-		GameObject goMainPanel = child(goRoot, "MainPanel", Vector3.zero);
+		// 画面合わせで動くパネルと、その中のゲームのパネル（ゲームの揺れは中を0,0に戻す）
+		GameObject goFitPanel = child(goRoot, "FitPanel", Vector3.zero);
+		GameObject goMainPanel = child(goFitPanel, "MainPanel", Vector3.zero);
 		goMainPanel.tag = "MainPanel";
 		GameObject goHeaderBar = child(goRoot, "HeaderBar", new Vector3(0f, 528f, 0f));
 		GameObject goFooterBar = child(goRoot, "FooterBar", new Vector3(0f, -528f, 0f));
 		NGUI_PanelScalable panelScalable = goRoot.AddComponent<NGUI_PanelScalable>();
 		panelScalable.C_UIRoot = uiRoot;
-		panelScalable.tfMainPanel = goMainPanel.transform;
+		panelScalable.tfMainPanel = goFitPanel.transform;
 		panelScalable.tfHeaderBar = goHeaderBar.transform;
 		panelScalable.tfFooterBar = goFooterBar.transform;
 		goRoot.SetActive(true);

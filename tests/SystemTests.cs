@@ -195,11 +195,16 @@ public class SystemTests
 	[Fact]
 	public void ScreenFitBoxesTheCameraTo9By16AndRaisesThePanelsOnAShortScreen()
 	{
-		new GameRun(() => { Screen.width = 640; Screen.height = 960; }).Do("wait 0.1");
+		GameRun run = new GameRun(() => { Screen.width = 640; Screen.height = 960; PlayerPrefs.SetInt("iTutorialEndFlg", 1); PlayerPrefs.SetInt("iItem0Break", 1); PlayerPrefs.SetInt("iFeverNum", 1); }).Do("wait 0.1");
 		Rect rect = Camera.main.rect;
 		Assert.Equal(new[] { 0.078125f, 0f, 0.84375f, 1f }, new[] { rect.x, rect.y, rect.width, rect.height });
-		Assert.Equal(88f, GameRun.Find("MainPanel").transform.localPosition.y);
+		Assert.Equal(88f, GameRun.Find("FitPanel").transform.localPosition.y);
 		Assert.Equal(352f, GameRun.Find("HeaderBar").transform.localPosition.y);
+		// the fever tap shakes the game's panel and puts it back to 0,0 inside the fitted place
+		run.Do("wait 6", "tap FeverBtn", "tap Item1", "wait 0.5");
+		Assert.Contains("fever playing", run.Show());
+		Assert.Equal(88f, GameRun.Find("FitPanel").transform.localPosition.y);
+		Assert.Equal(Vector3.zero, GameRun.Find("MainPanel").transform.localPosition);
 
 		new GameRun(() => { Screen.width = 1080; Screen.height = 2400; }).Do("wait 0.1");
 		rect = Camera.main.rect;
@@ -207,7 +212,7 @@ public class SystemTests
 		Assert.Equal(0.1f, rect.y, 4);
 		Assert.Equal(1f, rect.width);
 		Assert.Equal(0.8f, rect.height, 4);
-		Assert.Equal(0f, GameRun.Find("MainPanel").transform.localPosition.y);
+		Assert.Equal(0f, GameRun.Find("FitPanel").transform.localPosition.y);
 	}
 
 	// Job 21
