@@ -14,5 +14,7 @@ public class OmikujiManager : MonoBehaviour
         goOmikuji.transform.FindChild("Result").GetComponent<UISprite>().spriteName = "omikuji" + Random.Range(1, 6);
         GetComponent<GameDataMng>().setOmikujiTime();
         Destroy(goOmikuji, 3f);
+        //動画で止めたBGMを戻す（妖精の報酬と同じ）
+        gameManagerObj.PlayBGM();
     }
 }

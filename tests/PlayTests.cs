@@ -263,9 +263,13 @@ public class PlayTests
 		Assert.Contains("AddMsg(Clone)", reward);
 		Assert.Equal("1", Text("SuperFeverBtn/Text1"));
 
-		GameObject.FindGameObjectWithTag("GameManager").SendMessage("showVideoAd", 2);
-		Assert.DoesNotContain("Omikuji(Clone)", run.Do("wait 2.9").Show());
-		Assert.Matches("Result sprite=omikuji[1-5]", run.Do("wait 0.2").Show());
+		// the settings panel's omikuji button: the video stops the music, the fortune brings it back
+		string video = run.Do("tap BtnSettingWigdet", "wait 0.5", "tap Omikuji", "wait 2.9").Show();
+		Assert.DoesNotContain("Omikuji(Clone)", video);
+		Assert.DoesNotMatch("BGM[123] playing", video);
+		string fortune = run.Do("wait 0.2").Show();
+		Assert.Matches("Result sprite=omikuji[1-5]", fortune);
+		Assert.Matches("BGM[123] playing", fortune);
 		Assert.Contains("Ads: video omikuji finished", run.Log.ToString());
 		Assert.NotEqual("", PlayerPrefs.GetString("sOmikujiTime"));
 	}
