@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine;
+using UnityEngine.Advertisements;
 
 public class Shell
 {
@@ -71,22 +72,77 @@ public class Shell
 		}
 	}
 
-	// NGUIのタッチ：有効なBoxColliderを持つオブジェクトにだけ届く
+	// NGUIのタッチ：NAMEの場所で一番上（コライダーのオブジェクトのウィジェットのdepthが最大）の有効なBoxColliderに届く
+	// （NAME自身は自分の場所を持つ）。動画広告の再生中は画面を覆うので、どこにも届かない
 	public bool Tap(string name)
 	{
+		if (Advertisement.isShowing)
+		{
+			output.WriteLine(name + " can't be tapped: the video ad covers the screen");
+			return false;
+		}
 		GameObject go = Find(name);
-		BoxCollider collider = go ? go.GetComponent<BoxCollider>() : null;
-		if (!collider || !collider.enabled)
+		if (!go)
 		{
 			output.WriteLine(name + " can't be tapped");
 			return false;
 		}
-		Vector3 pos = go.transform.position * (Screen.height / 2f);
+		Vector3 place = go.transform.position;
+		GameObject target = tappable(go) ? go : null;
+		foreach (GameObject root in Host.Roots)
+		{
+			topmost(root.transform, place, ref target);
+		}
+		if (!target)
+		{
+			output.WriteLine(name + " can't be tapped");
+			return false;
+		}
+		if (target != go)
+		{
+			output.WriteLine(name + " is covered by " + target.name.Replace("(Clone)", ""));
+		}
+		Vector3 pos = place * (Screen.height / 2f);
 		Input.mousePosition = new Vector3(pos.x + Screen.width / 2f, pos.y + Screen.height / 2f, 0f);
-		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
-		return true;
+		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+		return target == go;
+	}
+
+	static bool tappable(GameObject go)
+	{
+		BoxCollider collider = go.GetComponent<BoxCollider>();
+		return collider && collider.enabled;
+	}
+
+	static int depth(GameObject go)
+	{
+		UIWidget widget = go ? go.GetComponent<UIWidget>() : null;
+		return widget ? widget.depth : int.MinValue;
+	}
+
+	// 場所を覆う箱のうち、今の的より上のもの（同じ高さなら今の的のまま）
+	static void topmost(Transform tf, Vector3 place, ref GameObject target)
+	{
+		if (!tf.gameObject.activeSelf)
+		{
+			return;
+		}
+		if (tappable(tf.gameObject) && (!target || depth(tf.gameObject) > depth(target)))
+		{
+			Vector3 size = tf.GetComponent<BoxCollider>().size;
+			Vector3 scale = tf.lossyScale;
+			Vector3 centre = tf.position;
+			if (Math.Abs(place.x - centre.x) <= size.x * scale.x / 2f && Math.Abs(place.y - centre.y) <= size.y * scale.y / 2f)
+			{
+				target = tf.gameObject;
+			}
+		}
+		for (int i = 0; i < tf.childCount; i++)
+		{
+			topmost(tf.GetChild(i), place, ref target);
+		}
 	}
 
 	// 名前（"(Clone)" はあってもなくても）か "/" 区切りのパスで、生きているアクティブなオブジェクトを探す

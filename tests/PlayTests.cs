@@ -256,7 +256,10 @@ public class PlayTests
 		GameRun run = GameRun.Playing(() => PlayerPrefs.SetInt("iFirstMovieFlg", 1)).Do("wait 46", "tap Fairy", "tap WatchBtn");
 		Assert.Contains("Ads: video feverTime  playing", run.Log.ToString());
 		Assert.Equal(0, PlayerPrefs.GetInt("iSuperFeverNum"));
-		string reward = run.Do("wait 3.1", "wait 1").Show();
+		// the video covers the screen: a second tap on the watch button gives nothing
+		Assert.False(run.Do("wait 1").Shell.Tap("WatchBtn"));
+		Assert.Contains("WatchBtn can't be tapped: the video ad covers the screen", run.Log.ToString());
+		string reward = run.Do("wait 2.1", "wait 1").Show();
 		Assert.Contains("Video Reward Success", run.Log.ToString());
 		Assert.Equal(1, PlayerPrefs.GetInt("iSuperFeverNum"));
 		Assert.DoesNotContain("MoviePanel", reward);

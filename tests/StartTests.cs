@@ -13,8 +13,13 @@ public class StartTests
 		Assert.Matches("Bg[123]\\(Clone\\)", title);
 		Assert.Matches("BGM[123] playing", title);
 		Assert.Contains("Ads: banner shown", run.Log.ToString());
-		run.Do("tap Item1");
-		Assert.Contains("Item1 can't be tapped", run.Log.ToString());
+		// during the title the seals' colliders are off and dummyColliderFull covers the screen: nothing is taken
+		run.Do("tap Item1", "tap BtnSettingWigdet", "wait 0.1");
+		Assert.False(GameRun.Find("Item1").GetComponent<BoxCollider>().enabled);
+		Assert.Contains("Item1 is covered by dummyColliderFull", run.Log.ToString());
+		Assert.Contains("BtnSettingWigdet is covered by dummyColliderFull", run.Log.ToString());
+		Assert.DoesNotContain("SettingPanel", run.Show());
+		Assert.Equal(0, PlayerPrefs.GetInt("iItem 1TapValue"));
 
 		// the title voice (no clip: its source is made, and ends within the frame), then the title fades
 		bool voice = false;
@@ -31,5 +36,7 @@ public class StartTests
 		Assert.Contains("FeverBtn(Clone)", play);
 		Assert.Contains("text=\"2\"", play);
 		Assert.True(run.Shell.Tap("Item1"));
+		Assert.True(run.Shell.Tap("BtnSettingWigdet"));
+		Assert.Contains("SettingPanel(Clone)", run.Do("wait 0.1").Show());
 	}
 }

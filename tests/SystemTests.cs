@@ -99,6 +99,11 @@ public class SystemTests
 	{
 		GameRun run = GameRun.Playing(() => PlayerPrefs.SetInt("ED2", 1)).Do("tap BtnSettingWigdet", "wait 0.5", "tap Gallery", "wait 0.5");
 		Assert.Equal(5, count(run.Show(), "Lock(Clone)"));
+		// a locked row is covered by its Lock, which refuses the tap
+		Assert.False(run.Shell.Tap("ED3"));
+		Assert.Contains("ED3 is covered by Lock", run.Log.ToString());
+		Assert.DoesNotContain("ED3(Clone)", run.Do("wait 1").Show());
+		Assert.DoesNotContain("END3", run.Show());
 		string ending = run.Do("tap ED2", "wait 3").Show();
 		Assert.Contains("ED2(Clone) sprite=ed2", ending);
 		Assert.Contains("END2 playing", ending);
@@ -252,6 +257,7 @@ public class SystemTests
 		animation.Am = goAnim.AddComponent<Animation>();
 		GameObject goBtn = new GameObject("AnimBtn");
 		goBtn.transform.parent = goAnim.transform;
+		goBtn.transform.localPosition = new Vector3(5f, 5f, 0f); // off the game's screen: the title's cover doesn't hold it
 		goBtn.AddComponent<BoxCollider>();
 		GameButtonManager button = goBtn.AddComponent<GameButtonManager>();
 		button.functionName = "playAnimation";

@@ -19,6 +19,12 @@ namespace UnityEngine.Advertisements
     {
         const float Length = 3f;
 
+        // A video covers the whole screen while it plays.
+        public static bool isShowing
+        {
+            get { return Host.Roots.Exists(go => go.GetComponent<VideoAdPlayer>() != null); }
+        }
+
         public static void Show(string zoneId, ShowOptions options)
         {
             Host.Log.WriteLine("Ads: video " + zoneId + " playing");

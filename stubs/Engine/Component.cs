@@ -45,7 +45,15 @@ namespace UnityEngine
         }
     }
 
+    // The box is in the object's own units, centred on it and scaled with its transform; no size holds only its own place.
     public class BoxCollider : Collider
     {
+        [SerializeField] Vector3 m_Size;
+
+        public Vector3 size
+        {
+            get { return m_Size; }
+            set { m_Size = value; }
+        }
     }
 }
