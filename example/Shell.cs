@@ -118,7 +118,7 @@ public class Shell
 
 	static int depth(GameObject go)
 	{
-		UIWidget widget = go ? go.GetComponent<UIWidget>() : null;
+		UIWidget widget = go.GetComponent<UIWidget>();
 		return widget ? widget.depth : int.MinValue;
 	}
 
