@@ -54,6 +54,10 @@ public class AudioManagerBk : MonoBehaviour
         {
             SEsource.loop = true;
         }
+        else
+        {
+            SEsource.loop = false;
+        }
 
         SEsource.Stop();
         //--指定のファイルをAudioClip型にして取得する--//

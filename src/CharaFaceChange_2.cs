@@ -134,7 +134,7 @@ public class CharaFaceChange_2 : MonoBehaviour
         else
         {//アニメーションがない
             StopCoroutine("MabatakiAnime");
-            SwitchSprite(BeforNo, NawNo);
+            SwitchSprite(NawNo, BeforNo);
         }
 
     }

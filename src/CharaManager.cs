@@ -44,8 +44,7 @@ public class CharaManager : MonoBehaviour {
 		
         //CharaStand@Legは足の動作
         fRandoNo = Random.Range(8, 10);
-        AnimeName = "CharaStand@Leg";
-        Invoke("playAnimation", fRandoNo);
+        Invoke("playLegAnimation", fRandoNo);
 		
 		//CharaStand@Hairは髪の動作
 		AnimeName = "CharaStand@Hair";
@@ -187,6 +186,13 @@ public class CharaManager : MonoBehaviour {
         
         Am.Play(AnimeName);
     }   
+
+    //CharaStand@Legは足の動作（遅れて呼ばれるので名前はここで入れる）
+    public void playLegAnimation()
+    {
+        AnimeName = "CharaStand@Leg";
+        playAnimation();
+    }
 
     void OnPress()
     {

@@ -213,8 +213,8 @@ public class FeverTimeManager : MonoBehaviour
             }
             else
             {
-                Vector3 goSpDestination = goFairy.transform.TransformPoint(new Vector3(500, -200, 0));
-                fDistance = Vector3.Distance(this.transform.position, goSpDestination);
+                Vector3 goSpDestination = goFairy.transform.parent.TransformPoint(new Vector3(500, -200, 0));
+                fDistance = Vector3.Distance(goFairy.transform.position, goSpDestination);
                 fDuration = fDistance * 0.8f;
                 iTween.MoveTo(goFairy, iTween.Hash("x", 500, "y", -200, "time", fDuration, "easetype", "linear", "isLocal", true));
                 Destroy(goFairy, (fDuration * 1.2f));
@@ -226,6 +226,11 @@ public class FeverTimeManager : MonoBehaviour
     //初回出会い説明
     private void showFirstMsg()
     {
+        //妖精が先に消えていたら説明は次の妖精で
+        if (!goFairy)
+        {
+            return;
+        }
         gameManagerObj.bNonTapTimeAddFlg = false;
         PlayerPrefs.SetInt("iFirstMovieFlg", 1);
         PlayerPrefs.Save();

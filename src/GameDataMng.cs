@@ -212,8 +212,8 @@ public class GameDataMng : MonoBehaviour
     public void setTweetTime()
     {
         string myDatetimeStr_year = System.DateTime.Now.Year.ToString();
-        string myDatetimeStr_month = System.DateTime.Now.Month.ToString();
-        string myDatetimeStr_day = System.DateTime.Now.Day.ToString();
+        string myDatetimeStr_month = System.DateTime.Now.Month.ToString("00");
+        string myDatetimeStr_day = System.DateTime.Now.Day.ToString("00");
 
         string strTimeData = myDatetimeStr_year + myDatetimeStr_month + myDatetimeStr_day;
 
@@ -232,8 +232,8 @@ public class GameDataMng : MonoBehaviour
     public void setLineTime()
     {
         string myDatetimeStr_year = System.DateTime.Now.Year.ToString();
-        string myDatetimeStr_month = System.DateTime.Now.Month.ToString();
-        string myDatetimeStr_day = System.DateTime.Now.Day.ToString();
+        string myDatetimeStr_month = System.DateTime.Now.Month.ToString("00");
+        string myDatetimeStr_day = System.DateTime.Now.Day.ToString("00");
 
         string strTimeData = myDatetimeStr_year + myDatetimeStr_month + myDatetimeStr_day;
 
@@ -255,8 +255,8 @@ public class GameDataMng : MonoBehaviour
     public void setOmikujiTime()
     {
         string myDatetimeStr_year = System.DateTime.Now.Year.ToString();
-        string myDatetimeStr_month = System.DateTime.Now.Month.ToString();
-        string myDatetimeStr_day = System.DateTime.Now.Day.ToString();
+        string myDatetimeStr_month = System.DateTime.Now.Month.ToString("00");
+        string myDatetimeStr_day = System.DateTime.Now.Day.ToString("00");
 
         string strTimeData = myDatetimeStr_year + myDatetimeStr_month + myDatetimeStr_day;
 

@@ -825,7 +825,7 @@ public class GameManager : MonoBehaviour
         //チュートリアルが終了していたら時間毎の挨拶入れる
         if(gDM.iTutorialEndFlg == 1)
         {
-            string thisDay = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+            string thisDay = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString("00") + DateTime.Now.Day.ToString("00");
             
             if(PlayerPrefs.GetString("gameStart",string.Empty) != thisDay)
             {
@@ -956,7 +956,7 @@ public class GameManager : MonoBehaviour
                         }
                         goGuage[i] = goCounter[i].transform.FindChild("Guage").gameObject;
                         uisGuage[i] = goGuage[i].GetComponent<UISprite>();
-                        
+                        fTapPer = (float)gDM.iItemTapValue[i] / (float)iItemValue[i];
                         if (fTapPer == 1f)
                         {
                             uisGuage[i].fillAmount = 1f;
@@ -1024,7 +1024,7 @@ public class GameManager : MonoBehaviour
                     bMabatakiFlg = true;
                 }
 
-                for (int j = 0; j < gDM.iRandomTarget.Count; j++)
+                for (int j = gDM.iRandomTarget.Count - 1; j >= 0; j--)
                 {
                     if (gDM.iRandomTarget[j] == i)
                     {
@@ -1579,7 +1579,7 @@ public class GameManager : MonoBehaviour
             StartCoroutine("breakEffect", iTargetNo);
             bTapOKFlg = false;
 
-            for (int i = 0; i < gDM.iRandomTarget.Count; i++)
+            for (int i = gDM.iRandomTarget.Count - 1; i >= 0; i--)
             {
                 if (gDM.iRandomTarget[i] == iTargetNo)
                 {
@@ -2182,7 +2182,7 @@ public class GameManager : MonoBehaviour
         
         TweenAlpha.Begin(goWhite, 2f, 0f);
         Destroy(goItem[iTargetNo]);
-        goBlack = null;
+        goItem[iTargetNo] = null;
         Destroy(goCounter[iTargetNo]);
         goCounter[iTargetNo] = null;
         
@@ -2916,7 +2916,7 @@ public class GameManager : MonoBehaviour
             return true;
         }
 
-        string sThisDay = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+        string sThisDay = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString("00") + DateTime.Now.Day.ToString("00");
         iLineTime = int.Parse(sLineTime);
 
         if (sLineTime == sThisDay)
@@ -2956,7 +2956,7 @@ public class GameManager : MonoBehaviour
             return true;
         }
 
-        string sThisDay = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
+        string sThisDay = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString("00") + DateTime.Now.Day.ToString("00");
         iTweetTime = int.Parse(sTweetTime);
 
         if (sTweetTime == sThisDay)
@@ -3019,6 +3019,7 @@ public class GameManager : MonoBehaviour
         PlayerPrefs.SetInt("iMiddleBossTapValue", 0);
 
         BtnActController.MsButtonFlg = true;
+        gDM.iRandomTarget.Clear();
         for (int i = 1; i < gSEM.iMaxItemNum; i++)
         {
             PlayerPrefs.SetInt("iItem" + i.ToString() + "Break", 0);

@@ -69,7 +69,7 @@ public class GameSettingMng : MonoBehaviour {
     {
         if (!PlayerPrefs.HasKey("gameStart"))
         {
-            string strDay = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString() + System.DateTime.Now.Day.ToString();
+            string strDay = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString("00") + System.DateTime.Now.Day.ToString("00");
             PlayerPrefs.SetString("gameStart", strDay);
             PlayerPrefs.Save();
         }
@@ -81,21 +81,33 @@ public class GameSettingMng : MonoBehaviour {
 	* Line応援アカウントの追加URLを返却
 	*/
 	public string getLineURL() {
+#if UNITY_IPHONE
+		return iOSLineUrl;
+#else
 		return AndroidLineUrl;
+#endif
 	}
 	
 	/**
 	* Twitterアカウントの追加URLを返却
 	*/
 	public string getTwitterURL() {
+#if UNITY_IPHONE
+		return iOSTwitterUrl;
+#else
 		return AndroidTwitterUrl;
+#endif
 	}
 	
 	/**
 	* Reviewページを開くURLを返却
 	*/
 	public string getReviewURL() {
+#if UNITY_IPHONE
+		return iOSReviewUrl;
+#else
 		return AndroidReviewUrl;
+#endif
 	}
 	// ====================================================
 

@@ -71,6 +71,7 @@ public class NGUISpriteAnimation : UISpriteAnimation
     {
         if (NamePrefix.Length != 0)
         {
+            mPrefix = NamePrefix;
             RebuildSpriteList();
         }
 

@@ -378,7 +378,7 @@ public class TalkingFrameManager : MonoBehaviour {
 		fWaitTime = AudioManager.instance._VOICE_ReturnAudioLength(stVoice);
 
         // オブジェクトをインスタンス化のちゃちゃちゃ
-        if (!goTextField && !goSerif)
+        if (!goSerif)
         {
             // オブジェクトをインスタンス化のちゃちゃちゃ
             goSerif = MyLibrary.MyMethod._ObjectInstanceStartRetrun(
@@ -397,6 +397,7 @@ public class TalkingFrameManager : MonoBehaviour {
 		// 喋りを反映する
 		ViewText(text);
 
+		CancelInvoke("hideSerif");
 		Invoke("hideSerif", fWaitTime + fSoundLength);
 	}
 	#endregion

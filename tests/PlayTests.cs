@@ -191,6 +191,7 @@ public class PlayTests
 		int seal = PlayerPrefs.GetInt("iItem 3TapValue") > 0 ? 3 : 5;
 		Assert.Equal(1, PlayerPrefs.GetInt("iItem " + seal + "TapValue"));
 		Assert.Contains(seen, line => line.StartsWith("Auto/AutoVoice"));
+		Assert.Contains("CharaStand(Clone) animation=CharaStand@Leg", seen);
 		Assert.Contains("CharaStand(Clone) animation=CharaStand@BodySlide", seen);
 		Assert.Contains("CharaStand(Clone) animation=" + (seal == 3 ? "CharaStand@Face" : "CharaStand@Body"), seen);
 		Assert.Contains(seen, line => Regex.IsMatch(line, "^LegLeft sprite=leg_left[123]_[23]"));

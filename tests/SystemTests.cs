@@ -13,7 +13,7 @@ public class SystemTests
 	// The date as the game saves it (GameDataMng.setTweetTime)
 	static string day(DateTime d)
 	{
-		return d.Year.ToString() + d.Month.ToString() + d.Day.ToString();
+		return d.ToString("yyyyMMdd");
 	}
 
 	static int count(string text, string part)
@@ -292,7 +292,7 @@ public class SystemTests
 		UISprite back = goBack.AddComponent<UISprite>();
 		back.depth = 1;
 		TweenAlpha fade = goBack.AddComponent<TweenAlpha>();
-		fade.from = 0f;
+		fade.to = 0f;
 		fade.duration = 0.5f;
 		fade.enabled = false;
 		CharaFaceChange_2 face2 = goFace2.AddComponent<CharaFaceChange_2>();
@@ -302,9 +302,10 @@ public class SystemTests
 		set(face2, "TwACharaBackFace", fade);
 		goFace2.SetActive(true);
 		face2.SwitchFace("Ft_03");
-		Assert.Equal(new[] { "face_mabuta1", "face_mabuta3", "0.00" }, new[] { front.spriteName, back.spriteName, back.alpha.ToString("0.00") });
+		// the new face in front, the old one behind it fades out
+		Assert.Equal(new[] { "face_mabuta3", "face_mabuta1", "1.00" }, new[] { front.spriteName, back.spriteName, back.alpha.ToString("0.00") });
 		run.Do("wait 0.6");
-		Assert.Equal(1f, back.alpha);
+		Assert.Equal(0f, back.alpha);
 
 		GameObject goEffect = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Common/Effect/TapEffect"));
 		NGUISpriteAnimation effect = goEffect.GetComponent<NGUISpriteAnimation>();
@@ -317,6 +318,8 @@ public class SystemTests
 		Assert.Equal("tap_effect1", uisEffect.spriteName);
 		effect._AnimationEnd();
 		Assert.Equal(new[] { "tap_effect1", "tap_effect2", "tap_effect3", "tap_effect4", "tap_effect5", "tap_effect1" }, frames(run, uisEffect, 1.5f));
+		effect._AnimationStart("tap_effect3");
+		Assert.Equal("tap_effect3", uisEffect.spriteName);
 
 		AudioManagerBk bk = new GameObject("AudioBk").AddComponent<AudioManagerBk>();
 		AudioManagerBk.instance.playBGM("BGM1");
@@ -325,6 +328,8 @@ public class SystemTests
 		run.Do("wait 0.5");
 		Assert.True(sources[0].isPlaying && sources[0].loop && sources[1].isPlaying && sources[1].loop);
 		Assert.Contains("AudioBk playing", run.Show());
+		AudioManagerBk.instance.playSE("ok");
+		Assert.False(sources[1].loop);
 
 		GameStatusMng status = run.Game.gSTM;
 		status.setPPTutorial(7);
