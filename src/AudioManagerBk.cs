@@ -50,14 +50,7 @@ public class AudioManagerBk : MonoBehaviour
     //--SE再生--//
     public void playSE(string strSEName = "",bool isLoop = false)
     {
-        if(isLoop)
-        {
-            SEsource.loop = true;
-        }
-        else
-        {
-            SEsource.loop = false;
-        }
+        SEsource.loop = isLoop;
 
         SEsource.Stop();
         //--指定のファイルをAudioClip型にして取得する--//

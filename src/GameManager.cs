@@ -926,8 +926,6 @@ public class GameManager : MonoBehaviour
                             PlayerPrefs.Save();
                         }
 
-                        fTapPer = (float)gDM.iItemTapValue[i] / (float)iItemValue[i];                        
-
                         goParent = setItemParent(i);
 
 
