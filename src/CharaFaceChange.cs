@@ -14,7 +14,7 @@ public class CharaFaceChange : MonoBehaviour
     void Awake()
     {
         //NGUIの画像を変更する為に取得
-        uisCharaFace = this.GetComponent<UISprite>() as UISprite;
+        uisCharaFace = this.GetComponent<UISprite>();
     }
 
     void OnDestroy()

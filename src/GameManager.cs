@@ -573,7 +573,7 @@ public class GameManager : MonoBehaviour
         goSodeLeftPos = goSodeLeft.transform.localPosition;
         uisSodeLeft = goSodeLeft.GetComponent<UISprite>();
         uisArmLeft = goArmLeftWidget.transform.FindChild("ArmLeft").gameObject.GetComponent<UISprite>();
-        uisaSodeLeft = goSodeLeft.gameObject.GetComponent<UISpriteAnimation>();
+        uisaSodeLeft = goSodeLeft.GetComponent<UISpriteAnimation>();
 
         goSodeLeftBack = goArmLeftWidget.transform.FindChild("Sode2Left").gameObject;
         goSodeLeftBackPos = goSodeLeftBack.transform.localPosition;

@@ -384,7 +384,7 @@ public class TalkingFrameManager : MonoBehaviour {
             goSerif = MyLibrary.MyMethod._ObjectInstanceStartRetrun(
                 "Prefabs/GameSecne/Serif",
                 gameManagerObj.goUIPanel.transform
-            ) as GameObject;
+            );
         }
         else
         {
@@ -439,7 +439,7 @@ public class TalkingFrameManager : MonoBehaviour {
 	        goSerif = MyLibrary.MyMethod._ObjectInstanceStartRetrun(
 	            "Prefabs/GameSecne/Serif",
 	            gameManagerObj.goUIPanel.transform
-	        ) as GameObject;
+	        );
 
 			// 話しかけ用のフレームの参照を取得
 			uisSerif = (UISprite)goSerif.GetComponent("UISprite");
@@ -468,7 +468,7 @@ public class TalkingFrameManager : MonoBehaviour {
 				gameManagerObj.goUIPanel.transform,
 				Vector3.one,
 				new Vector3(0f, -88, 0f)
-			) as GameObject;
+			);
 			// 話しかけ用のフレームの参照を取得
 			gbmSerif = goSerifED.GetComponent<GameButtonManager>();
 			gbmSerif.functionName = string.Empty;
@@ -481,7 +481,7 @@ public class TalkingFrameManager : MonoBehaviour {
 			goEDBtn = MyLibrary.MyMethod._ObjectInstanceStartRetrun(
 				"Prefabs/ED/EDBtn",
 				goSerifED.transform
-			) as GameObject;
+			);
 			APM = goEDBtn.GetComponent<GameButtonManager>();
 
 			APM.intArgument = iEDNo;
