@@ -40,7 +40,7 @@ public class CharaFaceChange_2 : MonoBehaviour
         }
     }
 
-    void SwitchSprite(int NawNo, int NextNo)
+    void SwitchSprite(int NawNo, int BeforNo)
     {
         if (null != uisCharaFace && null != uisCharaBackFace)
         {
@@ -49,7 +49,7 @@ public class CharaFaceChange_2 : MonoBehaviour
             //フェードアウト前背面を表示させておく
             uisCharaBackFace.enabled = true;
             //前の表示画像を背面へ
-            uisCharaBackFace.spriteName = C_Face[NextNo].stSpriteName[0];
+            uisCharaBackFace.spriteName = C_Face[BeforNo].stSpriteName[0];
             //表示画像の変更
             uisCharaFace.spriteName = C_Face[NawNo].stSpriteName[0];
 

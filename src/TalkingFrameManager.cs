@@ -38,9 +38,6 @@ public class TalkingFrameManager : MonoBehaviour {
 	// GameButtonManagerの参照
 	[System.NonSerialized]
 	public GameButtonManager gbmEDBtn = null;
-	// 共通で使用するアプリケーションボタンのスクリプトの参照
-	[System.NonSerialized]
-	public GameButtonManager APM = null;
 
 		// ====== 参照設定用 ======
 	private string sTmpFileName = null;
@@ -482,9 +479,9 @@ public class TalkingFrameManager : MonoBehaviour {
 				"Prefabs/ED/EDBtn",
 				goSerifED.transform
 			);
-			APM = goEDBtn.GetComponent<GameButtonManager>();
+			gbmEDBtn = goEDBtn.GetComponent<GameButtonManager>();
 
-			APM.intArgument = iEDNo;
+			gbmEDBtn.intArgument = iEDNo;
 		}
 		else
 		{
@@ -524,15 +521,15 @@ public class TalkingFrameManager : MonoBehaviour {
 					if (i == stLoadTextEDVoice.GetLength(0) - 1)
 					{
 						// Trueエンディング終了
-						APM.functionName = "endTrueEnding";
-						APM.intArgument = 1;
+						gbmEDBtn.functionName = "endTrueEnding";
+						gbmEDBtn.intArgument = 1;
 						iTrueEndIndex = 44;
 						
 					}
 					else
 					{
 						// ここでエンディングに戻るよ
-						APM.functionName = "endingTap";
+						gbmEDBtn.functionName = "endingTap";
 					}
 					iEDTextIndex = 1;
 				}
