@@ -880,8 +880,8 @@ public class GameManager : MonoBehaviour
             goTutorialPanel = (GameObject)Instantiate(Resources.Load("Prefabs/GameSecne/Tutorial/TutorialPanel"));
             MyMethod.setParrent(ref goTutorialPanel, ref goUIPanel, Vector3.one, goTutorialPanel.transform.localPosition);
 
-            getUISprite(ref uilCounter0, goCounter[0]);
-            changeSprite(uilCounter0, iItemValue[0], gDM.iItemTapValue[0]);
+            getUILabel(ref uilCounter0, goCounter[0]);
+            changeLabel(uilCounter0, iItemValue[0], gDM.iItemTapValue[0]);
         }
         else
         {
@@ -967,29 +967,29 @@ public class GameManager : MonoBehaviour
                         switch (i)
                         {
                             case 1:
-                                getUISprite(ref uilCounter1, goCounter[i]);
-                                changeSprite(uilCounter1, iItemValue[i], gDM.iItemTapValue[i]);
+                                getUILabel(ref uilCounter1, goCounter[i]);
+                                changeLabel(uilCounter1, iItemValue[i], gDM.iItemTapValue[i]);
                                 goFuda[i] = goItem[i].transform.FindChild("Parts1/Parts2").gameObject;
                                 goFuda[gSEM.iMaxItemNum] = goItem[i].transform.FindChild("Parts3").gameObject;
                                 break;
                             case 2:
-                                getUISprite(ref uilCounter2, goCounter[i]);
-                                changeSprite(uilCounter2, iItemValue[i], gDM.iItemTapValue[i]);
+                                getUILabel(ref uilCounter2, goCounter[i]);
+                                changeLabel(uilCounter2, iItemValue[i], gDM.iItemTapValue[i]);
                                 goFuda[i] = goItem[i].transform.FindChild("Parts1/Parts2").gameObject;
                                 break;
                             case 3:
-                                getUISprite(ref uilCounter3, goCounter[i]);
-                                changeSprite(uilCounter3, iItemValue[i], gDM.iItemTapValue[i]);
+                                getUILabel(ref uilCounter3, goCounter[i]);
+                                changeLabel(uilCounter3, iItemValue[i], gDM.iItemTapValue[i]);
                                 goFuda[i] = goItem[i].transform.FindChild("Parts1").gameObject;
                                 break;
                             case 4:
-                                getUISprite(ref uilCounter4, goCounter[i]);
-                                changeSprite(uilCounter4, iItemValue[i], gDM.iItemTapValue[i]);
+                                getUILabel(ref uilCounter4, goCounter[i]);
+                                changeLabel(uilCounter4, iItemValue[i], gDM.iItemTapValue[i]);
                                 goFuda[i] = goItem[i].transform.FindChild("Parts1/Parts2").gameObject;
                                 break;
                             case 5:
-                                getUISprite(ref uilCounter5, goCounter[i]);
-                                changeSprite(uilCounter5, iItemValue[i], gDM.iItemTapValue[i]);
+                                getUILabel(ref uilCounter5, goCounter[i]);
+                                changeLabel(uilCounter5, iItemValue[i], gDM.iItemTapValue[i]);
                                 goFuda[i] = goItem[i].transform.FindChild("Parts3").gameObject;
                                 break;
                             default:
@@ -1084,12 +1084,12 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    private void getUISprite(ref UILabel uilCounter,GameObject goTarget)
+    private void getUILabel(ref UILabel uilCounter,GameObject goTarget)
     {
         uilCounter = goTarget.transform.FindChild("Number").gameObject.GetComponent<UILabel>();
     }
 
-    private void changeSprite(UILabel uilCounter,int iEnduranceValue,int iTapValue)
+    private void changeLabel(UILabel uilCounter,int iEnduranceValue,int iTapValue)
     {
         iRemainingNo = 0;
         iRemainingNo = iEnduranceValue - iTapValue;
@@ -1538,27 +1538,27 @@ public class GameManager : MonoBehaviour
         switch (iTargetNo)
         {
             case 0:
-                changeSpriteForTap(uilCounter0, iItemValue[iTargetNo], gDM.iItemTapValue[iTargetNo]);
+                changeLabelForTap(uilCounter0, iItemValue[iTargetNo], gDM.iItemTapValue[iTargetNo]);
                 effectPos = new Vector3(0f, 0f, 0f);
                 break;
             case 1:
-                changeSpriteForTap(uilCounter1, iItemValue[iTargetNo], gDM.iItemTapValue[iTargetNo]);
+                changeLabelForTap(uilCounter1, iItemValue[iTargetNo], gDM.iItemTapValue[iTargetNo]);
                 effectPos = Item1Pos;
                 break;
             case 2:
-                changeSpriteForTap(uilCounter2, iItemValue[iTargetNo], gDM.iItemTapValue[iTargetNo]);
+                changeLabelForTap(uilCounter2, iItemValue[iTargetNo], gDM.iItemTapValue[iTargetNo]);
                 effectPos = Item2Pos;
                 break;
             case 3:
-                changeSpriteForTap(uilCounter3, iItemValue[iTargetNo], gDM.iItemTapValue[iTargetNo]);
+                changeLabelForTap(uilCounter3, iItemValue[iTargetNo], gDM.iItemTapValue[iTargetNo]);
                 effectPos = Item3Pos;
                 break;
             case 4:
-                changeSpriteForTap(uilCounter4, iItemValue[iTargetNo], gDM.iItemTapValue[iTargetNo]);
+                changeLabelForTap(uilCounter4, iItemValue[iTargetNo], gDM.iItemTapValue[iTargetNo]);
                 effectPos = Item4Pos;
                 break;
             case 5:
-                changeSpriteForTap(uilCounter5, iItemValue[iTargetNo], gDM.iItemTapValue[iTargetNo]);
+                changeLabelForTap(uilCounter5, iItemValue[iTargetNo], gDM.iItemTapValue[iTargetNo]);
                 effectPos = Item5Pos;
                 break;
             default:
@@ -2046,7 +2046,7 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    private void changeSpriteForTap(UILabel uilCounter, int iEnduranceValue, int iTapValue)
+    private void changeLabelForTap(UILabel uilCounter, int iEnduranceValue, int iTapValue)
     {
         iRemainingNo = 0;
         iRemainingNo = iEnduranceValue - iTapValue;
@@ -2346,8 +2346,8 @@ public class GameManager : MonoBehaviour
         goMiddleBossMsg = null;
         bTapOKFlg = true;
         goCounterMiddleBoss = MyMethod._ObjectInstanceStartRetrun("Prefabs/GameSecne/MiddleBoss/CounterMiddleBoss", goUIPanel.transform);
-        getUISprite(ref uilCounterMiddleBoss, goCounterMiddleBoss);
-        changeSprite(uilCounterMiddleBoss, gSEM.iMiddleBossEnduranceValue, gDM.iMiddleBossTapValue);
+        getUILabel(ref uilCounterMiddleBoss, goCounterMiddleBoss);
+        changeLabel(uilCounterMiddleBoss, gSEM.iMiddleBossEnduranceValue, gDM.iMiddleBossTapValue);
         goGuageMiddleBoss = goCounterMiddleBoss.transform.FindChild("Guage").gameObject;
         uisGuageMiddleBoss = goGuageMiddleBoss.GetComponent<UISprite>();
         if (FTM.bFeverTimeFlg || FTM.bSuperFeverTimeFlg)
@@ -2383,7 +2383,7 @@ public class GameManager : MonoBehaviour
         //中ボス与ダメージ
         uisGuageMiddleBoss.fillAmount = 1f - fTapPer;
         
-        changeSpriteForTap(uilCounterMiddleBoss, gSEM.iMiddleBossEnduranceValue, gDM.iMiddleBossTapValue);
+        changeLabelForTap(uilCounterMiddleBoss, gSEM.iMiddleBossEnduranceValue, gDM.iMiddleBossTapValue);
         StartCoroutine("shakeItemMIddleBoss");
         
 
