@@ -28,8 +28,7 @@ public class GameButtonManager : MonoBehaviour
         if (intArgument != 0 && strArgument != string.Empty)
         {
             string[] StMsgparam;
-            string myInt = intArgument.ToString();
-            StMsgparam = new string[2] { myInt, strArgument };
+            StMsgparam = new string[2] { intArgument.ToString(), strArgument };
             _targetObject.SendMessage(functionName, StMsgparam);
         }
         else if (intArgument != 0 || (intArgument == 0 && zeroFlg))

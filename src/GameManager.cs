@@ -2907,7 +2907,6 @@ public class GameManager : MonoBehaviour
     private bool chkLineDate()
     {
         string sLineTime = gDM.getLineTime();
-        int iLineTime;
 
         if(sLineTime == string.Empty)
         {
@@ -2915,7 +2914,6 @@ public class GameManager : MonoBehaviour
         }
 
         string sThisDay = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString("00") + DateTime.Now.Day.ToString("00");
-        iLineTime = int.Parse(sLineTime);
 
         if (sLineTime == sThisDay)
         {            
@@ -2947,7 +2945,6 @@ public class GameManager : MonoBehaviour
     private bool chkTweetDate()
     {
         string sTweetTime = gDM.getTweetTime();
-        int iTweetTime;
 
         if(sTweetTime == string.Empty)
         {
@@ -2955,7 +2952,6 @@ public class GameManager : MonoBehaviour
         }
 
         string sThisDay = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString("00") + DateTime.Now.Day.ToString("00");
-        iTweetTime = int.Parse(sTweetTime);
 
         if (sTweetTime == sThisDay)
         {

@@ -678,7 +678,6 @@ public class TalkingFrameManager : MonoBehaviour {
 	#region "いろいろな振り分けなど"
 	public void FrameTap() {
 		string sResult = string.Empty;
-		int secondArg = 0;
 
 		if (sResult == "End")
 		{
