@@ -67,7 +67,6 @@ public class SystemTests
 		set(face, "C_Face", array);
 	}
 
-	// Job 16
 	[Fact]
 	public void ReviewTwitterAndLineRewardOnceAndOpenTheirPages()
 	{
@@ -93,7 +92,6 @@ public class SystemTests
 		Assert.Equal(3, PlayerPrefs.GetInt("iFeverNum"));
 	}
 
-	// Job 17
 	[Fact]
 	public void GalleryLocksEndingsReplaysAnUnlockedOneAndOpensTheTrueEnding()
 	{
@@ -132,7 +130,6 @@ public class SystemTests
 		Assert.DoesNotContain("Lock(Clone)", all.Show());
 	}
 
-	// Job 18
 	[Fact]
 	public void ARestartWithTheSamePrefsFileContinuesThePlay()
 	{
@@ -176,7 +173,6 @@ public class SystemTests
 		}
 	}
 
-	// Job 19
 	[Fact]
 	public void AdsBannerAtStartIconWithSettingsAndAnInterstitialEveryThirdOpening()
 	{
@@ -196,7 +192,6 @@ public class SystemTests
 		Assert.Equal(3, count(log, "Ads: banner hidden (ZucksAdStartShowRelativeBanner)"));
 	}
 
-	// Job 20
 	[Fact]
 	public void ScreenFitBoxesTheCameraTo9By16AndRaisesThePanelsOnAShortScreen()
 	{
@@ -220,7 +215,6 @@ public class SystemTests
 		Assert.Equal(0f, GameRun.Find("FitPanel").transform.localPosition.y);
 	}
 
-	// Job 21
 	[Fact]
 	public void DebugResetButtonClearsTheSaveAndReloadsTheScene()
 	{
@@ -246,7 +240,7 @@ public class SystemTests
 		Assert.Contains("BtnResetWigdet(Clone)", tutorial);
 	}
 
-	// Job 22: the components as their callers hold them
+	// the components as their callers hold them
 	[Fact]
 	public void ComponentsForPrefabsAndCallers()
 	{
